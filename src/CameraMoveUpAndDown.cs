@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CameraMoveUpAndDown : MonoBehaviour
+{
+
+    public float sensitivity = 50f;
+    Quaternion camera;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        camera = transform.localRotation;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Mouse Y is subtracted so that moving the mouse up tilts the view up; the 1 and -1
+        // factors leave it unscaled.
+        camera.x += Input.GetAxis("Mouse Y") * 1 * -1;
+
+        // Keeps the pitch within -90 to 90 so the view can't flip over the top.
+        camera.x = Mathf.Clamp(camera.x, -90, 90);
+
+        transform.localRotation = Quaternion.Euler(camera.x, camera.y, camera.z);
+    }
+}
