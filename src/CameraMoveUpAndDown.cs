@@ -15,9 +15,9 @@ public class CameraMoveUpAndDown : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Mouse Y is subtracted so that moving the mouse up tilts the view up; the 1 and -1
-        // factors leave it unscaled.
-        camera.x += Input.GetAxis("Mouse Y") * 1 * -1;
+        // Mouse Y is subtracted so that moving the mouse up tilts the view up, scaled by
+        // sensitivity.
+        camera.x += Input.GetAxis("Mouse Y") * sensitivity * -1;
 
         // Keeps the pitch within -90 to 90 so the view can't flip over the top.
         camera.x = Mathf.Clamp(camera.x, -90, 90);

@@ -39,8 +39,8 @@ public class EnemyController : MonoBehaviour
         }
         else
         {
-            // A fresh random destination is picked every frame while the player is out of range,
-            // so the agent keeps changing course.
+            // A fresh random destination is picked every randomWalkCounter seconds while the player
+            // is out of range.
             RandomWalk();
         }
 
@@ -106,6 +106,11 @@ public class EnemyController : MonoBehaviour
     {
         Vector3 newPosition = new Vector3();
         randomWalkTimer += Time.deltaTime;
+        if (randomWalkTimer < randomWalkCounter)
+        {
+            return;
+        }
+        randomWalkTimer = 0;
 
         // Picks a point up to 30 units away in any direction, including above or below the enemy.
         newPosition = UnityEngine.Random.insideUnitSphere * 30;

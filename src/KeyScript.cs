@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class KeyScript : MonoBehaviour
 {
+    private bool isTaken = false;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -15,11 +17,12 @@ public class KeyScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroy takes effect at the end of the frame, so further trigger calls in the same step can
-    /// add more than one key.
+    /// Destroy takes effect at the end of the frame, so isTaken keeps further trigger calls before
+    /// then from adding more than one key.
     /// </summary>
     private void OnTriggerStay(Collider col) {
-        if(col.gameObject.tag == "Player") {
+        if(col.gameObject.tag == "Player" && !isTaken) {
+            isTaken = true;
             col.gameObject.GetComponent<PlayerController>().AddKey();
             Destroy(this.gameObject, 0f);
         }

@@ -128,15 +128,15 @@ public class PlayerController : MonoBehaviour
         {
             movement = transform.TransformDirection(new Vector3(Input.GetAxis("Horizontal"), 0, 0));
 
-            // Each axis moves by MovePosition from the current position, and only X and Z change
-            // so gravity keeps control of height.
+            // MovePosition takes effect in the physics step, so the forward move below adds to this
+            // one and replaces it; only X and Z change so gravity keeps control of height.
             playerRB.MovePosition(new Vector3(playerRB.position.x + movement.x*moveSpeed*Time.deltaTime, playerRB.position.y, playerRB.position.z + movement.z*moveSpeed*Time.deltaTime));
         }
         if (Input.GetAxis("Vertical") != 0)
         {
 
     
-            movement = transform.TransformDirection(new Vector3(0, 0, Input.GetAxis("Vertical")));
+            movement += transform.TransformDirection(new Vector3(0, 0, Input.GetAxis("Vertical")));
 
             playerRB.MovePosition(new Vector3(playerRB.position.x + movement.x*moveSpeed*Time.deltaTime, playerRB.position.y, playerRB.position.z + movement.z*moveSpeed*Time.deltaTime));
         }

@@ -35,10 +35,10 @@ public class LevelTests
     [Fact]
     public void MouseTurnsThePlayerAndTiltsTheCameraUpToNinetyDegrees()
     {
-        Level.Run("Mouse_X=10 Mouse_Y=30");
+        Level.Run("Mouse_X=10 Mouse_Y=0.6");
         Assert.Equal(20f, Level.player.transform.rotation.eulerAngles.y, 3);
         Assert.Equal(0.5f, Level.camera.transform.TransformDirection(Vector3.forward).y, 3);
-        Level.Run("10 Mouse_Y=30");
+        Level.Run("10 Mouse_Y=0.6");
         Assert.Equal(1f, Level.camera.transform.TransformDirection(Vector3.forward).y, 3);
     }
 
@@ -207,7 +207,9 @@ public class LevelTests
     public void EnemyWandersThenChasesThePlayerNearby()
     {
         Vector3 wandering = Destination;
-        Level.Run("");
+        Level.Run("140");
+        Assert.Equal(wandering, Destination);
+        Level.Run("15");
         Assert.NotEqual(wandering, Destination);
         Assert.True(Vector3.Distance(Level.enemy.transform.position, Destination) <= 30f);
         PlacePlayer(0, 1, 8.5f);
@@ -224,8 +226,12 @@ public class LevelTests
         Assert.Equal(100, Health(Level.player));
         PlacePlayer(0, 1, 0);
         Level.Run("90");
+        PlacePlayer(0, 1, -1);
+        Level.Run("");
         Assert.Equal(Level.player.transform.position, Destination);
         Level.Run("15");
+        PlacePlayer(0, 1, 0);
+        Level.Run("");
         Assert.NotEqual(Level.player.transform.position, Destination);
     }
 

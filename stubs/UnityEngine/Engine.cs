@@ -84,6 +84,7 @@ namespace UnityEngine
                 Call(behaviour, "Start");
             }
             behaviours.ForEach(b => Call(b, "FixedUpdate"));
+            Components<Rigidbody>().ForEach(r => r.Simulate());
 
             List<Collider> colliders = Components<Collider>();
             foreach (Collider trigger in colliders.Where(c => c.isTrigger))

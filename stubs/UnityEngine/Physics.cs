@@ -118,6 +118,7 @@ namespace UnityEngine
         public float drag;
         float mass = 1f;
         public Vector3 velocity;
+        Vector3? movedTo;
 
         public Vector3 position
         {
@@ -131,9 +132,16 @@ namespace UnityEngine
             set => transform.rotation = value;
         }
 
+        // The move takes effect in the physics step after FixedUpdate; a later call replaces an earlier one.
         public void MovePosition(Vector3 position)
         {
-            this.position = position;
+            movedTo = position;
+        }
+
+        internal void Simulate()
+        {
+            position = movedTo ?? position;
+            movedTo = null;
         }
 
         // An impulse: the force divided by the mass is added to the velocity at once.
