@@ -18,7 +18,7 @@ public class PistolScript : MonoBehaviour
     private GameObject particlesObject;
     private AudioSource audioSource;
 
-    private ParticleSystem paricles;
+    private ParticleSystem particles;
 
     private float delayCounter;
     private float reloadTimeCounter;
@@ -32,7 +32,7 @@ public class PistolScript : MonoBehaviour
         audioSource = GetComponent<AudioSource>();
         audioSource.clip = audioShoot;
         particlesObject = GameObject.FindGameObjectWithTag("Pistol");
-        paricles = particlesObject.GetComponent<ParticleSystem>();
+        particles = particlesObject.GetComponent<ParticleSystem>();
         delayCounter = delay;
         GameObject displayManager = GameObject.FindGameObjectWithTag("DisplayAmmo");
         displayManager.GetComponent<Text>().text = "Ammo: " + currentAmmo + " / " + storedAmmo;
@@ -60,7 +60,7 @@ public class PistolScript : MonoBehaviour
             GameObject displayManager = GameObject.FindGameObjectWithTag("DisplayAmmo");
             displayManager.GetComponent<Text>().text = "Ammo: " + currentAmmo + " / " + storedAmmo;
 
-            paricles.Play();
+            particles.Play();
             audioSource.PlayOneShot(audioShoot, 0.2f);
 
             delayCounter = 0f;
