@@ -28,9 +28,8 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
 
-        // The names are swapped: verMovement is the strafe axis and straMovement the forward axis.
-        float verMovement = Input.GetAxis("Horizontal");
-        float straMovement = Input.GetAxis("Vertical");
+        float straMovement = Input.GetAxis("Horizontal");
+        float verMovement = Input.GetAxis("Vertical");
 
         if(verMovement != 0 || straMovement != 0)
         {
