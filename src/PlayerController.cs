@@ -177,7 +177,7 @@ public class PlayerController : MonoBehaviour
         }
         // Standing up waits until the upward ray finds no ceiling, so the player can't stand into
         // a low roof.
-        if (!isCrouchingOver && isCrouching && !Input.GetKey(KeyCode.LeftShift) && !GetColliderVertexPositions(this.gameObject))
+        if (!isCrouchingOver && isCrouching && !Input.GetKey(KeyCode.LeftShift) && !IsCeilingAbove(this.gameObject))
         {
             transform.localScale += new Vector3(0f, 0.5f, 0);
             isCrouchingOver = true;
@@ -186,7 +186,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    private bool GetColliderVertexPositions(GameObject obj)
+    private bool IsCeilingAbove(GameObject obj)
     {
         var r = obj.GetComponent<CapsuleCollider>();
         var arrayPosition = new Vector3[8];
