@@ -4,12 +4,12 @@ public class CameraMoveUpAndDown : MonoBehaviour
 {
 
     public float sensitivity = 50f;
-    Quaternion camera;
+    Quaternion cameraRotation;
 
     // Start is called before the first frame update
     void Start()
     {
-        camera = transform.localRotation;
+        cameraRotation = transform.localRotation;
     }
 
     // Update is called once per frame
@@ -17,11 +17,11 @@ public class CameraMoveUpAndDown : MonoBehaviour
     {
         // Mouse Y is subtracted so that moving the mouse up tilts the view up, scaled by
         // sensitivity.
-        camera.x += Input.GetAxis("Mouse Y") * sensitivity * -1;
+        cameraRotation.x += Input.GetAxis("Mouse Y") * sensitivity * -1;
 
         // Keeps the pitch within -90 to 90 so the view can't flip over the top.
-        camera.x = Mathf.Clamp(camera.x, -90, 90);
+        cameraRotation.x = Mathf.Clamp(cameraRotation.x, -90, 90);
 
-        transform.localRotation = Quaternion.Euler(camera.x, camera.y, camera.z);
+        transform.localRotation = Quaternion.Euler(cameraRotation.x, cameraRotation.y, cameraRotation.z);
     }
 }
