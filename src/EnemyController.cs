@@ -8,7 +8,7 @@ public class EnemyController : MonoBehaviour
     public float attackRange  = 2f;
 
     private bool isChasing = true;
-    private float randomWalkCounter = 3f;
+    private float randomWalkInterval = 3f;
     private float randomWalkTimer = 3f;
 
     private Transform player;
@@ -39,7 +39,7 @@ public class EnemyController : MonoBehaviour
         }
         else
         {
-            // A fresh random destination is picked every randomWalkCounter seconds while the player
+            // A fresh random destination is picked every randomWalkInterval seconds while the player
             // is out of range.
             RandomWalk();
         }
@@ -106,7 +106,7 @@ public class EnemyController : MonoBehaviour
     {
         Vector3 newPosition = new Vector3();
         randomWalkTimer += Time.deltaTime;
-        if (randomWalkTimer < randomWalkCounter)
+        if (randomWalkTimer < randomWalkInterval)
         {
             return;
         }
